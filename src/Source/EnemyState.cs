@@ -4747,7 +4747,7 @@ namespace GirlsEden.State
                 {
                     PlayData.Instance.IsDefeatLastBossInMelleWeapon = true;
 
-                    if (PlayerState.Instance.EquipWeapon == Weapon.Sword)
+                    if (PlayerState.Instance.EquipWeapon == PlayerWeaponList.Sword)
                     {
                         PlayData.Instance.IsDefeatLastBossInSword = true;
                     }

@@ -35,7 +35,7 @@ namespace GirlsEden.State
 
         private static StageListData Load(String[] arg, StageList e)
         {
-            StageListData ret = new StageListData(State.AttributeLoader.LoadFromEnum<StageList, StageListAttribute>(e));
+            StageListData ret = new StageListData(AttributeLoader.LoadFromEnum<StageList, StageListAttribute>(e));
             int tmpInt = 0;
             ret.Name = arg[nameTag];
             if (int.TryParse(arg[bossAreaTag], out tmpInt))

@@ -124,7 +124,7 @@ namespace GirlsEden.GUI
 
 			internal override void RenderBody(DisplayRenderer dr)
 			{
-				BitmapResource icon = this.IsGetWeapon ? this.Icon : BitmapResource.WeaponIconNone;
+				BitmapResource icon = this.IsGetWeapon ? this.Icon : BitmapResource.WeaponIconNot;
 				dr.DrawImage(icon, Direction.Right, this.X, this.Y);
 			}
 

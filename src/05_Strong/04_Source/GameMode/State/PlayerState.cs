@@ -361,7 +361,7 @@ namespace GirlsEden.State
                     Gravity = -maxGravity;
                 }
             }
-            else if (e.GetUseKeyState(UseKeyButton.OkayAndJump) == UseKeyState.None)
+            else if (e.GetUseKeyState(UseKeyButton.OkayAndJump) == UseKeyState.NotPress)
             {
                 if (Gravity < 0) { Gravity = 0; }
             }

@@ -1,7 +1,6 @@
 using GirlsEden.GUI;
 using GirlsEden.Input;
 using GirlsEden.Resource;
-using GirlsEden.Sound;
 
 namespace GirlsEden.State
 {
