@@ -103,9 +103,10 @@ namespace SharpDX.Direct2D1
 
         public void BeginDraw() { }
 
+        /// <summary>塗りつぶす（ウィンドウに映すのでアルファは無視する）</summary>
         public void Clear(RawColor4 clearColor)
         {
-            Graphics.Clear(new SolidColorBrush(this, clearColor).ToColor());
+            Graphics.Clear(Drawing.Color.FromArgb(255, new SolidColorBrush(this, clearColor).ToColor()));
         }
 
         /// <summary>画像を原点から等倍で描く</summary>
