@@ -1,7 +1,7 @@
 using System;
-using System.Linq;
 using GirlsEden.GUI;
 using GirlsEden.Input;
+using GirlsEden.State;
 using SharpDX.DirectInput;
 using Xunit;
 
@@ -43,6 +43,34 @@ namespace GirlsEden.Tests
         internal static void Wait(int frames)
         {
             for (int i = 0; i < frames; i++) Frame();
+        }
+
+        /// <summary>ステージ選択と同じ手順でステージを始める</summary>
+        internal static void StartStage(StageList stage, StageMode mode)
+        {
+            GameData.InitStageStartTime(stage, mode);
+            GameData.InitFloor();
+            Scene = new ActionScene();
+        }
+
+        /// <summary>指定のフロアを作り直す（ボス部屋の手前はボスのフロア - 1）</summary>
+        internal static void GoToFloor(int floor)
+        {
+            PlayerState.Instance.NowFloor = floor;
+            GameData.InitFloor();
+        }
+
+        /// <summary>残りライフ1の敵の弱点にプレイヤーのショットを置き、次のフレームで倒させる</summary>
+        internal static void PutFinishingShot(EnemyState enemy)
+        {
+            enemy.NowLife = 1;
+            MapRect weak = enemy.WeakRect;
+            PlayerShot.List.Add(new PlayerShot(PlayerState.Instance)
+            {
+                Direction = enemy.Direction,
+                X = weak.X + weak.Width / 2 - 10,
+                Y = weak.Y + weak.Height / 2 - 5,
+            });
         }
 
         /// <summary>メニューのカーソルを count 回動かす（切り替えの待ちも含む）</summary>
