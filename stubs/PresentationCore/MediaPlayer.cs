@@ -2,6 +2,7 @@
 // Mono には WPF の PresentationCore が無いため、BgmPlayer が呼ぶメンバーだけを持つ。
 // 開いた曲・再生中か・音量・位置を覚えるだけで、音は鳴らさない。
 using System;
+#pragma warning disable CS0067 // 音を鳴らさないので曲の終わりは来ない
 
 namespace System.Windows.Media
 {

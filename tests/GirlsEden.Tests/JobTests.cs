@@ -197,6 +197,11 @@ namespace GirlsEden.Tests
             Assert.Equal(50f, player.X);
 
             player.X = DoorState.Instance.X;
+            DoorKeyState.Instance.IsGet = false;
+            Game.Tap(Key.UpArrow);
+            Assert.Equal(bossFloor - 1, player.NowFloor);
+
+            DoorKeyState.Instance.IsGet = true;
             PlayData.Instance.Score = 100;
             Game.Tap(Key.UpArrow);
             Assert.Equal(bossFloor, player.NowFloor);
