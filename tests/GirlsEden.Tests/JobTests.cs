@@ -198,6 +198,7 @@ namespace GirlsEden.Tests
 
             player.X = DoorState.Instance.X;
             DoorKeyState.Instance.IsGet = false;
+            DoorKeyState.Instance.Y = -100;
             Game.Tap(Key.UpArrow);
             Assert.Equal(bossFloor - 1, player.NowFloor);
 
