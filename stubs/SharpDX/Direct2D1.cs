@@ -200,6 +200,8 @@ namespace SharpDX.Direct2D1
                 screen.PixelOffsetMode = Drawing2D.PixelOffsetMode.Half;
                 screen.DrawImage(Buffer, new Drawing.Rectangle(Drawing.Point.Empty, window.ClientSize));
             }
+            // Mono の X11 ではウィンドウへ描いた後の DoEvents が次のイベントを待って止まる（1回15ms ほど）ので、空の処理を送って起こす
+            window.BeginInvoke((Action)(() => { }));
         }
     }
 }
