@@ -5,7 +5,6 @@ namespace SharpDX.DirectInput
 {
     using System;
     using System.Collections.Generic;
-    using System.Linq;
     using WinForm = System.Windows.Forms;
 
     /// <summary>キー（値は仮想キーコード。名前の無いキーも番号のまま扱える）</summary>
@@ -53,10 +52,7 @@ namespace SharpDX.DirectInput
         public void GetCurrentState(ref KeyboardState state)
         {
             state.PressedKeys.Clear();
-            lock (Held)
-            {
-                state.PressedKeys.AddRange(Held.OrderBy(k => k));
-            }
+            state.PressedKeys.AddRange(Held);
         }
 
         public void Dispose() { WinForm.Application.RemoveMessageFilter(filter); }
@@ -70,10 +66,7 @@ namespace SharpDX.DirectInput
                 if (m.Msg == keyDown || m.Msg == keyUp)
                 {
                     var key = (Key)(m.WParam.ToInt64() & 0xFF);
-                    lock (Held)
-                    {
-                        if (m.Msg == keyDown) Held.Add(key); else Held.Remove(key);
-                    }
+                    if (m.Msg == keyDown) Held.Add(key); else Held.Remove(key);
                 }
                 return false;
             }
