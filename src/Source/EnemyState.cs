@@ -160,7 +160,7 @@ namespace GirlsEden.State
 
                     // 撃破数を数える
                     EnemyListData.Ary[Id].DefeatCount++;
-                    if (EnemyListData.Ary[Id].DefeatCount < 100)
+                    if (EnemyListData.Ary[Id].DefeatCount > 100)
                     {
                         EnemyListData.Ary[Id].DefeatCount = 100;
                     }
@@ -3803,7 +3803,7 @@ namespace GirlsEden.State
         {
             private static float
                 standHeight = 40f,
-                halfHeight = 40f;
+                halfHeight = 20f;
 
             private MapPoint renderOffsetPoint;
 

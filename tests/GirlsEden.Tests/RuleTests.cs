@@ -261,6 +261,16 @@ namespace GirlsEden.Tests
             Assert.Equal(enemy.Score, PlayData.Instance.Score);
             Assert.Equal(1, PlayData.Instance.EnemyDefeatCount);
             Assert.True(EnemyListData.Ary[enemy.Id].IsDefeat);
+            Assert.Equal(1, EnemyListData.Ary[enemy.Id].DefeatCount);
+        }
+
+        [Fact]
+        public void RampageDevilDashesLowWithHalfItsHeight()
+        {
+            var enemy = PlaceEnemy(new EnemyState.RampageDevil());
+            for (int i = 0; i < 20; i++) enemy.Updata();
+            Assert.Equal(20f, enemy.Height);
+            Assert.Equal(260f, enemy.Rect.Y + enemy.Rect.Height);
         }
 
         [Fact]
