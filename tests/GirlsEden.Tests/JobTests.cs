@@ -48,6 +48,22 @@ namespace GirlsEden.Tests
         }
 
         [Fact]
+        public void ShortOrUnknownConfigLinesKeepTheirDefaultsAndAreRewritten()
+        {
+            File.WriteAllLines("config.txt", new[] { "65", "Huge" });
+            ConfigData.Load();
+            ConfigData.Save();
+            string[] lines = File.ReadAllLines("config.txt");
+            File.Delete("config.txt");
+
+            Assert.Equal(KeyA, UseKeyButtonAttribute.Ary[0].NowKey);
+            Assert.Equal(UseKeyButtonAttribute.Ary[1].DefaultKey, UseKeyButtonAttribute.Ary[1].NowKey);
+            Assert.Equal(UseKeyButtonAttribute.Ary.Length + 2, lines.Length);
+            Assert.Equal("Small", lines[lines.Length - 2]);
+            UseKeyButtonAttribute.Ary[0].Reset();
+        }
+
+        [Fact]
         public void CopyrightOpeningTitleEachSkippedByZ()
         {
             Game.Scene = new CopyrightScene();
@@ -207,6 +223,28 @@ namespace GirlsEden.Tests
             Game.Tap(Key.UpArrow);
             Assert.Equal(bossFloor, player.NowFloor);
             Assert.Equal(110, PlayData.Instance.Score);
+        }
+
+        [Theory]
+        [InlineData(Key.RightArrow)]
+        [InlineData(Key.LeftArrow)]
+        public void JumpingSidewaysStopsUnderALowCeiling(Key side)
+        {
+            Game.StartStage(StageList.Grassland, StageMode.Easy);
+            Game.GoToFloor(StageListData.Ary[(int)StageList.Grassland].BossArea.Value - 1);
+            var player = PlayerState.Instance;
+            player.X = 200;
+            for (int x = 0; x < ActionPart.MapMassXCount; x++)
+            {
+                ActionPart.Instance.MapTiles[x, 10].IsWall = true;
+            }
+            Game.Frame();
+            for (int i = 0; i < 20; i++)
+            {
+                Game.Frame(Key.Z, side);
+                Assert.True(player.Y >= 220, "Y = " + player.Y);
+            }
+            Assert.NotEqual(200f, player.X);
         }
 
         [Fact]

@@ -21,10 +21,10 @@ namespace GirlsEden.Config
             {
                 foreach (var item in UseKeyButtonAttribute.Ary)
                 {
-                    item.NowKey = EnumHelper.Parse<SharpDX.DirectInput.Key>(st.ReadLine());
+                    item.NowKey = EnumHelper.Parse(st.ReadLine(), item.NowKey);
                 }
-                Display.Instance.SizePercent = EnumHelper.Parse<DisplaySizePercent>(st.ReadLine());
-                BgmPlayer.Instance.Volume = EnumHelper.Parse<BgmVolume>(st.ReadLine());
+                Display.Instance.SizePercent = EnumHelper.Parse(st.ReadLine(), Display.Instance.SizePercent);
+                BgmPlayer.Instance.Volume = EnumHelper.Parse(st.ReadLine(), BgmPlayer.Instance.Volume);
             }
         }
 

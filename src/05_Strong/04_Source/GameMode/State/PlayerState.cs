@@ -588,7 +588,11 @@ namespace GirlsEden.State
             }
             else if ((NextY - Y < 0) & (NextX - X > 0))
             {
-                if (map.MapTiles[x + Size.MassWidth, y].IsWall)
+                if (map.MapTiles[x, y].IsWall)
+                {
+                    NextY = (y + Size.MassHeight) * massHeight;
+                }
+                else if (map.MapTiles[x + Size.MassWidth, y].IsWall)
                 {
                     NextX = x * (int)massWidth;
                 }
@@ -600,7 +604,11 @@ namespace GirlsEden.State
             }
             else if ((NextY - Y < 0) & (NextX - X < 0))
             {
-                if (map.MapTiles[x, y].IsWall)
+                if (map.MapTiles[NextX % massWidth != 0 ? x + Size.MassWidth : x, y].IsWall)
+                {
+                    NextY = (y + Size.MassHeight) * massHeight;
+                }
+                else if (map.MapTiles[x, y].IsWall)
                 {
                     NextX = (x + Size.MassWidth) * (int)massWidth;
                 }
