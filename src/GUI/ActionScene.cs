@@ -146,7 +146,7 @@ namespace GirlsEden.GUI
 
         void RenderTime(DisplayRenderer dr)
         {
-            var time = (int)PlayerState.Instance.TimeLimit;
+            var time = PlayerState.Instance.TimeLimit;
             RawColor4 timeColor = new RawColor4(0, 1, 0, 1);
             if (time <= 2)
             {

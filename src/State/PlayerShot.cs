@@ -20,7 +20,7 @@ namespace GirlsEden.State
         public PlayerShot(PlayerState player)
         {
             Direction = player.Direction;
-            X = player.X + ((int)Direction == 0 ? 10 : 0);
+            X = player.X + (Direction == Direction.Left ? 10 : 0);
             Y = player.Y;
         }
         public void Render(DisplayRenderer dr)

@@ -377,7 +377,7 @@ namespace GirlsEden.State
             ActionPart map = ActionPart.Instance;
             int x = NextPoint.MassX;
             int y = NextPoint.MassY;
-            for (int i = 0; i < (int)Size.MassWidth; i++)
+            for (int i = 0; i < Size.MassWidth; i++)
             {
                 if (map.MapTiles[x + i, y + Size.MassHeight].IsWall)
                 {
@@ -403,7 +403,7 @@ namespace GirlsEden.State
             ActionPart map = ActionPart.Instance;
             int x = NextPoint.MassX;
             int y = NextPoint.MassY;
-            for (int i = 0; i < (int)Size.MassWidth; i++)
+            for (int i = 0; i < Size.MassWidth; i++)
             {
                 if (map.MapTiles[x + i, y].IsWall)
                 {
@@ -427,13 +427,13 @@ namespace GirlsEden.State
             int y = NextPoint.MassY;
             if (map.MapTiles[x + Size.MassWidth, y].IsWall)
             {
-                NextX = x * (int)massWidth;
+                NextX = x * massWidth;
             }
             if (NextY % massHeight != 0)
             {
                 if (map.MapTiles[x + Size.MassWidth, y + 1].IsWall)
                 {
-                    NextX = x * (int)massWidth;
+                    NextX = x * massWidth;
                 }
             }
         }
@@ -446,13 +446,13 @@ namespace GirlsEden.State
             int y = NextPoint.MassY;
             if (map.MapTiles[x, y].IsWall)
             {
-                NextX = (x + Size.MassWidth) * (int)massWidth;
+                NextX = (x + Size.MassWidth) * massWidth;
             }
             if (NextY % massHeight != 0)
             {
                 if (map.MapTiles[x, y + 1].IsWall)
                 {
-                    NextX = (x + Size.MassWidth) * (int)massWidth;
+                    NextX = (x + Size.MassWidth) * massWidth;
                 }
             }
         }
@@ -483,13 +483,13 @@ namespace GirlsEden.State
             {
                 if (map.MapTiles[x, y].IsWall)
                 {
-                    NextX = (x + Size.MassWidth) * (int)massWidth;
+                    NextX = (x + Size.MassWidth) * massWidth;
                 }
                 if (NextY % massHeight != 0)
                 {
                     if (map.MapTiles[x, y + 1].IsWall)
                     {
-                        NextX = (x + Size.MassWidth) * (int)massWidth;
+                        NextX = (x + Size.MassWidth) * massWidth;
                         return;
                     }
                 }
@@ -501,24 +501,24 @@ namespace GirlsEden.State
                     if (map.MapTiles[x + Size.MassWidth, y + Size.MassHeight].IsWall)
                     {
                         MapRect rectPlayer = new MapRect(NextX, NextY, Width, Height);
-                        MapRect rectMap = new MapRect((x + Size.MassWidth) * (int)massWidth, (y + Size.MassHeight) * (int)massHeight, massWidth, massHeight);
+                        MapRect rectMap = new MapRect((x + Size.MassWidth) * massWidth, (y + Size.MassHeight) * massHeight, massWidth, massHeight);
                         MapPoint point = rectPlayer.BottomRight.Offset(rectMap.TopLeft);
                         if ((point.X == 0) & (point.Y == 0))
                         {
-                            NextX = x * (int)massWidth;
-                            NextY = y * (int)massHeight;
+                            NextX = x * massWidth;
+                            NextY = y * massHeight;
                             Gravity = 0;
                             CanJump = true;
                             return;
                         }
                         if (System.Math.Abs(point.X) < System.Math.Abs(point.Y))
                         {
-                            NextX = x * (int)massWidth;
+                            NextX = x * massWidth;
                             return;
                         }
                         else
                         {
-                            NextY = y * (int)massHeight;
+                            NextY = y * massHeight;
                             Gravity = 0;
                             CanJump = true;
                             return;
@@ -529,11 +529,11 @@ namespace GirlsEden.State
                 {
                     if (map.MapTiles[x + Size.MassWidth, y].IsWall)
                     {
-                        NextX = x * (int)massWidth;
+                        NextX = x * massWidth;
                     }
                     if (map.MapTiles[x, y + Size.MassHeight].IsWall)
                     {
-                        NextY = y * (int)massHeight;
+                        NextY = y * massHeight;
                         Gravity = 0;
                         CanJump = true;
                         return;
@@ -547,24 +547,24 @@ namespace GirlsEden.State
                     if (map.MapTiles[x, y + Size.MassHeight].IsWall)
                     {
                         MapRect rectPlayer = new MapRect(NextX, NextY, Width, Height);
-                        MapRect rectMap = new MapRect(x * (int)massWidth, (y + Size.MassHeight) * (int)massHeight, massWidth, massHeight);
+                        MapRect rectMap = new MapRect(x * massWidth, (y + Size.MassHeight) * massHeight, massWidth, massHeight);
                         MapPoint point = rectPlayer.BottomLeft.Offset(rectMap.TopRight);
                         if ((point.X == 0) & (point.Y == 0))
                         {
-                            NextX = (x + Size.MassWidth) * (int)massWidth;
-                            NextY = y * (int)massHeight;
+                            NextX = (x + Size.MassWidth) * massWidth;
+                            NextY = y * massHeight;
                             Gravity = 0;
                             CanJump = true;
                             return;
                         }
                         if (System.Math.Abs(point.X) < System.Math.Abs(point.Y))
                         {
-                            NextX = (x + Size.MassWidth) * (int)massWidth;
+                            NextX = (x + Size.MassWidth) * massWidth;
                             return;
                         }
                         else
                         {
-                            NextY = y * (int)massHeight;
+                            NextY = y * massHeight;
                             Gravity = 0;
                             CanJump = true;
                             return;
@@ -575,11 +575,11 @@ namespace GirlsEden.State
                 {
                     if (map.MapTiles[x, y].IsWall)
                     {
-                        NextX = (x + Size.MassWidth) * (int)massWidth;
+                        NextX = (x + Size.MassWidth) * massWidth;
                     }
                     if (map.MapTiles[x + 1, y + Size.MassHeight].IsWall)
                     {
-                        NextY = y * (int)massHeight;
+                        NextY = y * massHeight;
                         Gravity = 0;
                         CanJump = true;
                         return;
@@ -594,11 +594,11 @@ namespace GirlsEden.State
                 }
                 else if (map.MapTiles[x + Size.MassWidth, y].IsWall)
                 {
-                    NextX = x * (int)massWidth;
+                    NextX = x * massWidth;
                 }
                 if (map.MapTiles[x + Size.MassWidth, y + Size.MassHeight].IsWall)
                 {
-                    NextX = x * (int)massWidth;
+                    NextX = x * massWidth;
                     return;
                 }
             }
@@ -610,11 +610,11 @@ namespace GirlsEden.State
                 }
                 else if (map.MapTiles[x, y].IsWall)
                 {
-                    NextX = (x + Size.MassWidth) * (int)massWidth;
+                    NextX = (x + Size.MassWidth) * massWidth;
                 }
                 if (map.MapTiles[x, y + Size.MassHeight].IsWall)
                 {
-                    NextX = (x + Size.MassWidth) * (int)massWidth;
+                    NextX = (x + Size.MassWidth) * massWidth;
                 }
             }
         }
