@@ -52,7 +52,7 @@ namespace GirlsEden.State
             public override bool IsInvalidEnemyShieldGuard { get { return false; } }
             public override bool IsInvalidEnemyHardBody { get { return false; } }
             public override bool IsInvalidEnemyHideGuard { get { return false; } }
-            public override bool GetCheck { get { return EnemyListData.Ary[24].IsDefeat; } }
+            public override bool GetCheck { get { return EnemyListData.Ary[(int)EnemyList.ShadowDevil].IsDefeat; } }
             public override BitmapResource Sprite { get { return BitmapResource.PlayerWeapon1; } }
             public override BitmapResource Icon { get { return BitmapResource.WeaponIcon2; } }
             public override int Power { get { return 1; } }
@@ -92,7 +92,7 @@ namespace GirlsEden.State
             public override bool IsInvalidEnemyShieldGuard { get { return false; } }
             public override bool IsInvalidEnemyHardBody { get { return false; } }
             public override bool IsInvalidEnemyHideGuard { get { return false; } }
-            public override bool GetCheck { get { return EnemyListData.Ary[27].IsDefeat; } }
+            public override bool GetCheck { get { return EnemyListData.Ary[(int)EnemyList.GigantDevil].IsDefeat; } }
             public override int Power { get { return 1; } }
             public override BitmapResource Sprite { get { return BitmapResource.PlayerWeapon3; } }
             public override BitmapResource Icon { get { return BitmapResource.WeaponIcon4; } }
@@ -112,7 +112,7 @@ namespace GirlsEden.State
             public override bool IsInvalidEnemyShieldGuard { get { return true; } }
             public override bool IsInvalidEnemyHardBody { get { return false; } }
             public override bool IsInvalidEnemyHideGuard { get { return false; } }
-            public override bool GetCheck { get { return EnemyListData.Ary[25].IsDefeat; } }
+            public override bool GetCheck { get { return EnemyListData.Ary[(int)EnemyList.BurningDevil].IsDefeat; } }
             public override BitmapResource Sprite { get { return BitmapResource.PlayerWeapon4; } }
             public override BitmapResource Icon { get { return BitmapResource.WeaponIcon5; } }
             public override int Power { get { return 1; } }
@@ -172,7 +172,7 @@ namespace GirlsEden.State
             public override bool IsInvalidEnemyShieldGuard { get { return false; } }
             public override bool IsInvalidEnemyHardBody { get { return false; } }
             public override bool IsInvalidEnemyHideGuard { get { return true; } }
-            public override bool GetCheck { get { return EnemyListData.Ary[23].IsDefeat; } }
+            public override bool GetCheck { get { return EnemyListData.Ary[(int)EnemyList.BeastDevil].IsDefeat; } }
             public override BitmapResource Sprite { get { return BitmapResource.PlayerWeapon5; } }
             public override BitmapResource Icon { get { return BitmapResource.WeaponIcon8; } }
             public override int Power { get { return 1; } }
@@ -192,7 +192,7 @@ namespace GirlsEden.State
             public override bool IsInvalidEnemyShieldGuard { get { return false; } }
             public override bool IsInvalidEnemyHardBody { get { return false; } }
             public override bool IsInvalidEnemyHideGuard { get { return false; } }
-            public override bool GetCheck { get { return EnemyListData.Ary[26].IsDefeat; } }
+            public override bool GetCheck { get { return EnemyListData.Ary[(int)EnemyList.RampageDevil].IsDefeat; } }
             public override int Power { get { return 1; } }
             public override BitmapResource Sprite { get { return BitmapResource.PlayerWeapon6; } }
             public override BitmapResource Icon { get { return BitmapResource.WeaponIcon9; } }
