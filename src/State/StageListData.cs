@@ -36,10 +36,9 @@ namespace GirlsEden.State
         private static StageListData Load(String[] arg, StageList e)
         {
             StageListData ret = new StageListData(AttributeLoader.LoadFromEnum<StageList, StageListAttribute>(e));
-            int tmpInt = 0;
             ret.Name = arg[nameTag];
-            if (int.TryParse(arg[bossAreaTag], out tmpInt))
-                ret.BossArea = tmpInt;
+            if (int.TryParse(arg[bossAreaTag], out int bossArea))
+                ret.BossArea = bossArea;
             return ret;
         }
         public static StageListData[] Ary { get; } = CSVFileLoader.LoadFromEnumAll<StageList, StageListData>(fileName, Load);
