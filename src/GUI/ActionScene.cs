@@ -115,12 +115,12 @@ namespace GirlsEden.GUI
 
         bool StageClearCheck()
         {
-            var ary = StageListData.Ary[(int)PlayData.Instance.SelectStage];
+            var stage = StageListData.Ary[(int)PlayData.Instance.SelectStage];
             if (PlayData.Instance.StageMode.IsNotClear())
             {
                 return false;
             }
-            if (PlayerState.Instance.NowFloor != ary.BossArea)
+            if (PlayerState.Instance.NowFloor != stage.BossArea)
             {
                 return false;
             }
@@ -191,8 +191,8 @@ namespace GirlsEden.GUI
             var life = PlayerState.Instance.Life;
             for (int i = 0; i < PlayerState.MaxLife; i++)
             {
-                var flag = (i < life) ? 0 : 1;
-                dr.DrawImage(GirlsEden.Resource.BitmapResource.PlayerLife, Direction.Right, 145 + i * 13, 40, flag, 0);
+                var frame = (i < life) ? 0 : 1;
+                dr.DrawImage(GirlsEden.Resource.BitmapResource.PlayerLife, Direction.Right, 145 + i * 13, 40, frame, 0);
             }
         }
 
@@ -202,8 +202,8 @@ namespace GirlsEden.GUI
             {
                 return;
             }
-            var ary = StageListData.Ary[(int)PlayData.Instance.SelectStage];
-            if (PlayerState.Instance.NowFloor != ary.BossArea)
+            var stage = StageListData.Ary[(int)PlayData.Instance.SelectStage];
+            if (PlayerState.Instance.NowFloor != stage.BossArea)
             {
                 return;
             }

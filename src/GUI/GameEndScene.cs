@@ -41,7 +41,7 @@ namespace GirlsEden.GUI
             PlayerDataUpdata();
 
             //-- メニューの初期化
-            menuList.List.Add(CreateResameMenu());
+            menuList.List.Add(CreateResumeMenu());
             menuList.List.Add(CreateRestartMenu());
         }
         //----------------------------------------------------------
@@ -65,7 +65,7 @@ namespace GirlsEden.GUI
             //---------------------------------------
         }
 
-        private Menu CreateResameMenu()
+        private Menu CreateResumeMenu()
         {
             return new Menu()
             {

@@ -18,12 +18,12 @@ namespace GirlsEden.GUI
 		/// </summary>
 		internal PauseMenuScene()
 		{
-			this.menuList.List.Add(CreateResameMenu());
+			this.menuList.List.Add(CreateResumeMenu());
 			this.menuList.List.Add(CreateRestartMenu());
 			this.menuList.List.Add(CreateGameEndMenu());
 		}
 
-		private Menu CreateResameMenu()
+		private Menu CreateResumeMenu()
 		{
 			return new Menu()
 			{

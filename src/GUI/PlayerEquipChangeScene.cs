@@ -94,11 +94,11 @@ namespace GirlsEden.GUI
 			IconMenu selected = this.menuList.SelectObject as IconMenu;
 			if (selected != null)
 			{
-				PlayerWeaponListData weaponDate = PlayerWeaponListData.Ary[(int)selected.Weapon];
+				PlayerWeaponListData weaponData = PlayerWeaponListData.Ary[(int)selected.Weapon];
 				dr.DrawString("・選択中の武器データ", 40, 100, new RawColor4(0f, 1f, 0f, 1f), 15);
-				dr.DrawString("名前 " + weaponDate.Name, 20, 130, new RawColor4(0f, 1f, 0f, 1f), 15);
-				dr.DrawString("性能 " + weaponDate.Performance, 20, 160, new RawColor4(0f, 1f, 0f, 1f), 15);
-				dr.DrawString("条件 " + weaponDate.GetConditionText, 20, 190, new RawColor4(0f, 1f, 0f, 1f), 15);
+				dr.DrawString("名前 " + weaponData.Name, 20, 130, new RawColor4(0f, 1f, 0f, 1f), 15);
+				dr.DrawString("性能 " + weaponData.Performance, 20, 160, new RawColor4(0f, 1f, 0f, 1f), 15);
+				dr.DrawString("条件 " + weaponData.GetConditionText, 20, 190, new RawColor4(0f, 1f, 0f, 1f), 15);
 			}
 		}
 

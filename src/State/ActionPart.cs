@@ -31,13 +31,13 @@ namespace GirlsEden.State
         }
         private void InitMapSegment()
         {
-            const int mapAreaFramerate = 4;
-            int mapAreaCount = MapMassXCount / mapAreaFramerate;
+            const int mapAreaMassCount = 4;
+            int mapAreaCount = MapMassXCount / mapAreaMassCount;
             int nowHeight = this.GetRandomMapWallHeight();
             for (int mapArea = 0; mapArea < mapAreaCount; mapArea++)
             {
-                int left = mapArea * mapAreaFramerate;
-                int right = left + mapAreaFramerate;
+                int left = mapArea * mapAreaMassCount;
+                int right = left + mapAreaMassCount;
                 this.InitMapHeight(left, right, ref nowHeight);
             }
         }

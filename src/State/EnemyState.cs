@@ -2352,10 +2352,10 @@ namespace GirlsEden.State
             {
                 if (isStop)
                 {
-                    var py = PlayerState.Instance;
+                    var player = PlayerState.Instance;
                     var rect = new MapRect(X, Y, Width, Height);
                     rect.X += (Direction == Direction.Left) ? -20 : 20;
-                    if (py.Rect.HitTest(rect))
+                    if (player.Rect.HitTest(rect))
                     {
                         isStop = false;
                         Time = 0;

@@ -244,14 +244,14 @@ namespace GirlsEden.State
             int useSpriteMaxFrame = 10;
             PlayerWeaponGetConditioner c = PlayerWeaponListData.Ary[(int)EquipWeapon].GetChecker;
             SpinAttack spinSword = SpinAttack.Instance;
-            int swordDelay_y = 2;
+            int spinPowerUp = 2;
 
             AttackDelay = c.Delay;
             Weapon.IsShotGuard = c.IsEnemyShotGuard;
             Weapon.IsInvalidShieldGuard = true;//周り全体を攻撃するので盾では防がれない
             Weapon.IsInvalidHardBody = c.IsInvalidEnemyHardBody;
             Weapon.IsInvalidHideGuard = c.IsInvalidEnemyHideGuard;
-            Weapon.Power = c.Power + swordDelay_y;
+            Weapon.Power = c.Power + spinPowerUp;
             Weapon.Sprite = BitmapResource.PlayerSpinAttack;
             Weapon.Width = spinSword.Width;
             Weapon.Height = spinSword.Height;
