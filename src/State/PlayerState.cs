@@ -35,7 +35,7 @@ namespace GirlsEden.State
         //TimeLimitDownCount
         public static int DefaultTimeLimitDownCount { get { return MaxTimeLimitDownCount; } }
         public static int MinTimeLimitDownCount { get { return 0; } }
-        public static int MaxTimeLimitDownCount { get { return 60; } }
+        public static int MaxTimeLimitDownCount { get { return Fps; } }
         #endregion
 
         #region フィールドに保存されるとき定義すつプロパティ-------
