@@ -269,8 +269,7 @@ namespace GirlsEden.State
             this.InitMapObjectSetting(DoorKeyState.Instance);
             this.InitMapObjectSetting(ItemState.Instance);
 
-            StageList selectStage = PlayData.Instance.SelectStage;
-            switch (selectStage)
+            switch (PlayData.Instance.SelectStage)
             {
                 case StageList.Grassland:
                     this.InitStandardRoom0();
@@ -380,7 +379,6 @@ namespace GirlsEden.State
         private void InitStandardRoom2()
         {
             int max = Randomizer.GetRandom(2);
-            int nowFloor = PlayerState.Instance.NowFloor;
             for (int i = 0; i < max; i++)
             {
                 EnemyState enemyState = null;
@@ -410,7 +408,6 @@ namespace GirlsEden.State
         private void InitStandardRoom3()
         {
             int max = Randomizer.GetRandom(2);
-            int nowFloor = PlayerState.Instance.NowFloor;
             for (int i = 0; i < max; i++)
             {
                 EnemyState enemyState = null;
@@ -444,7 +441,6 @@ namespace GirlsEden.State
         private void InitStandardRoom4()
         {
             int max = Randomizer.GetRandom(3);
-            int nowFloor = PlayerState.Instance.NowFloor;
             for (int i = 0; i < max; i++)
             {
                 EnemyState enemyState = null;
@@ -615,19 +611,15 @@ namespace GirlsEden.State
         {
             int massCount = mapObj.InsertMassCountX;
             int offsetX = massCount - 1;
-            int randomResult = 0;
-            MapObjectInsertCandidate[] candidates = this.mapGround;
-            MapObjectInsertCandidate insertCandidate = new MapObjectInsertCandidate();
             List<MapObjectInsertCandidate> insertCandidateList = new List<MapObjectInsertCandidate>();
-            for (int i = 0; i < candidates.Length - offsetX; i++)
+            for (int i = 0; i < this.mapGround.Length - offsetX; i++)
             {
                 if (!(this.mapGround[i].IsInsert) && !(this.mapGround[i + offsetX].IsInsert) && (this.mapGround[i].MassY == this.mapGround[i + offsetX].MassY))
                 {
                     insertCandidateList.Add(this.mapGround[i]);
                 }
             }
-            randomResult = Randomizer.GetRandom(insertCandidateList.Count);
-            insertCandidate = insertCandidateList[randomResult];
+            MapObjectInsertCandidate insertCandidate = insertCandidateList[Randomizer.GetRandom(insertCandidateList.Count)];
 
             mapObj.X = insertCandidate.RealX;
             mapObj.Y = insertCandidate.RealY - mapObj.StartOffsetY;
