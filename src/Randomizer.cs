@@ -18,7 +18,7 @@ namespace GirlsEden
 
         internal static float GetRandom(float max)
         {
-            return rand.Next((int)max);
+            return (float)(rand.NextDouble() * max);
         }
 
 

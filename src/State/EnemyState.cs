@@ -286,6 +286,7 @@ namespace GirlsEden.State
                         {
                             AddDamage(1);
                             pbl.RemoveAt(i);
+                            i--;
                         }
                         // シールドガードのステートを持つ時は向きを参照する
                         else
@@ -295,6 +296,7 @@ namespace GirlsEden.State
                             {
                                 AddDamage(1);
                                 pbl.RemoveAt(i);
+                                i--;
                             }
                         }
                         // 撃破した場合はプレイヤーの撃破方法を他動作に設定する
@@ -4030,6 +4032,7 @@ namespace GirlsEden.State
                         if (List[i].IsDefeatTimeDelete)
                         {
                             List.RemoveAt(i);
+                            i--;
                         }
                     }
                 }
@@ -4700,7 +4703,7 @@ namespace GirlsEden.State
             public override void LiveEvent()
             {
                 // 画面外で待機している間は時間を止める
-                if (X < 0f & Y < 0f)
+                if (Y < 0f)
                 {
                     Time = 0;
 
@@ -4757,7 +4760,7 @@ namespace GirlsEden.State
             /// <summary>生きている時の画像フレームを設定する</summary>
             public override void RenderLiveSetFrame()
             {
-                if (X < 0f & Y < 0f)
+                if (Y < 0f)
                 {
                     RenderTime = 0;
                 }

@@ -243,6 +243,7 @@ namespace GirlsEden.Tests
             Assert.Single(PlayerShot.List);
 
             enemy.IsHardBody = false;
+            PlayerShot.List.Add(new PlayerShot(PlayerState.Instance) { X = enemy.X, Y = enemy.Y + 5 });
             enemy.Updata();
             Assert.Equal(life - 1, enemy.NowLife);
             Assert.Empty(PlayerShot.List);
@@ -271,6 +272,12 @@ namespace GirlsEden.Tests
             for (int i = 0; i < 20; i++) enemy.Updata();
             Assert.Equal(20f, enemy.Height);
             Assert.Equal(260f, enemy.Rect.Y + enemy.Rect.Height);
+
+            EnemyState.List.Add(new EnemyState.Cockroach { IsDefeatTimeDelete = true });
+            EnemyState.List.Add(new EnemyState.Cockroach { IsDefeatTimeDelete = true });
+            enemy.NowLife = 0;
+            enemy.Updata();
+            Assert.Same(enemy, Assert.Single(EnemyState.List));
         }
 
         [Fact]
@@ -286,8 +293,19 @@ namespace GirlsEden.Tests
             Assert.IsType<EnemyState.LastBoss1>(EnemyState.List[0]);
             Assert.Same(first, EnemyState.List[1]);
             Assert.True(PlayData.Instance.IsLastBattle);
-            Game.Wait(100);
+            Game.Wait(2);
+            Assert.Equal(0, EnemyState.List[0].Time);
+            Game.Wait(98);
             Assert.IsType<ActionScene>(Game.Scene);
+        }
+
+        [Fact]
+        public void FloatRandomGivesFractionsBelowItsMaximum()
+        {
+            var values = new float[200];
+            for (int i = 0; i < values.Length; i++) values[i] = Randomizer.GetRandom(0.5f);
+            Assert.All(values, v => Assert.InRange(v, 0f, 0.5f));
+            Assert.Contains(values, v => v > 0f);
         }
 
         [Fact]
